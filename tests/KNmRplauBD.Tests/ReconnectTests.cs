@@ -1,0 +1,49 @@
+using System;
+using System.Runtime.InteropServices;
+using System.ServiceModel;
+using Xunit;
+
+namespace KNmRplauBD.Tests
+{
+    /// <summary>
+    /// Calls on channels whose server was closed and opened again on the same address.
+    /// </summary>
+    public class ReconnectTests
+    {
+        private const string Address = "127.0.0.1:8602";
+
+        [Fact]
+        public void DroppedConnectionReconnectsWhereTheCallRetries()
+        {
+            ServiceHost host = AppServer.Program.Open(Address);
+            KNmRplau sql = StandInServer.Connect(Address);
+            KNmRplau updates = StandInServer.Connect(Address);
+            KNmRplau generic = StandInServer.Connect(Address);
+            KNmRplau login = StandInServer.Connect(Address);
+            host.Close();
+            host = AppServer.Program.Open(Address);
+            try
+            {
+                object dataOut;
+                string error;
+                Assert.Equal(1, sql.EjecutarSQL(new object[] { "SELECT 1" }, out dataOut, out error));
+                Assert.Equal("", error);
+
+                int errorCount;
+                object ownerData = "";
+                Assert.Equal(DBNull.Value, updates.AS_ApplyUpdates("Reconnect", new byte[] { 4 }, -1, out errorCount, ref ownerData));
+
+                COMException fault = Assert.Throws<COMException>(() => generic.Generic(new object[] { "x" }, out dataOut));
+                Assert.EndsWith("El tiempo de inactividad ha sido superado, por favor ingrese nuevamente", fault.Message);
+
+                Assert.Equal(0, login.ProgramLogin(new object[] { "ana" }, out dataOut, out error));
+                Assert.NotEmpty(error);
+                Assert.Equal(0, dataOut);
+            }
+            finally
+            {
+                host.Close();
+            }
+        }
+    }
+}
