@@ -55,9 +55,9 @@ namespace KNmRplauBD
         #region "AS_ApplyUpdates"
 
         /// <summary>
-        /// A failed transport call or timeout is retried once after a reconnect and fresh login. A
-        /// second failure escapes as the raw exception, not a COMException, because it is thrown
-        /// inside a catch block.
+        /// A failed transport call or timeout reconnects and logs in again, but the Delta is not
+        /// resent, because the server may already have applied it. The caller gets the re-login
+        /// message.
         /// </summary>
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
@@ -75,19 +75,13 @@ namespace KNmRplauBD
             }
             catch (System.ServiceModel.CommunicationException ex)
             {
-                // The retry resends the same Delta. If the first call reached the server before
-                // the connection dropped, the updates may be applied twice.
                 InicializaServer();
-                object AS_ApplyUpdates_RESULT = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (AS_ApplyUpdates_RESULT == null) return System.DBNull.Value;
-                return AS_ApplyUpdates_RESULT;
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
             }
             catch (System.TimeoutException ex)
             {
                 InicializaServer();
-                object AS_ApplyUpdates_RESULT = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (AS_ApplyUpdates_RESULT == null) return System.DBNull.Value;
-                return AS_ApplyUpdates_RESULT;
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
@@ -120,9 +114,8 @@ namespace KNmRplauBD
             {
                 object AS_GetRecords_RESULT;
                 AS_GetRecords_RESULT = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Params_obj, ref OwnerData);
-                // Values the service hands back through Params_obj are not copied to the caller.
-                // Params is always reset to an empty string on success.
-                Params = "";
+                // Values the service hands back through Params_obj are copied to the caller.
+                Params = Params_obj;
                 return AS_GetRecords_RESULT;
             }
             catch (System.ServiceModel.FaultException ex)
@@ -134,7 +127,7 @@ namespace KNmRplauBD
                 InicializaServer();
                 object AS_GetRecords_RESULT;
                 AS_GetRecords_RESULT = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Params_obj, ref OwnerData);
-                Params = "";
+                Params = Params_obj;
                 return AS_GetRecords_RESULT;
             }
             catch (System.TimeoutException ex)
@@ -142,7 +135,7 @@ namespace KNmRplauBD
                 InicializaServer();
                 object AS_GetRecords_RESULT;
                 AS_GetRecords_RESULT = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Params_obj, ref OwnerData);
-                Params = "";
+                Params = Params_obj;
                 return AS_GetRecords_RESULT;
             }
             catch (Exception ex)
@@ -565,23 +558,15 @@ namespace KNmRplauBD
             }
             catch (System.ServiceModel.CommunicationException ex)
             {
-                // Retries after a reconnect. A statement that already ran before the drop may run
-                // a second time.
+                // Reconnects but does not resend, because a statement that already ran before the
+                // drop would run a second time.
                 InicializaServer();
-                object[] pDataIN_obj = (object[])pDataIN;
-                object[] pDataOUT_obj;
-                int iRes = com.EjecutarSQL(pDataIN_obj, out pDataOUT_obj, out pStError);
-                pDataOUT = pDataOUT_obj;
-                return iRes;
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (System.TimeoutException ex)
             {
                 InicializaServer();
-                object[] pDataIN_obj = (object[])pDataIN;
-                object[] pDataOUT_obj;
-                int iRes = com.EjecutarSQL(pDataIN_obj, out pDataOUT_obj, out pStError);
-                pDataOUT = pDataOUT_obj;
-                return iRes;
+                throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (Exception ex)
             {

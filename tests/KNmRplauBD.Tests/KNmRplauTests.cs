@@ -147,12 +147,12 @@ namespace KNmRplauBD.Tests
             object parameters = DBNull.Value;
             Assert.Equal(new byte[] { 1, 2, 3 }, server.AS_GetRecords("Employees", -1, out recsOut, 0, null, ref parameters, ref ownerData));
             Assert.Equal(1, recsOut);
-            Assert.Equal("", parameters);
+            Assert.Equal(new object[] { "" }, (object[])parameters);
 
             parameters = new object[] { 5, "x" };
             server.AS_GetRecords("Employees", -1, out recsOut, 0, "", ref parameters, ref ownerData);
             Assert.Equal(2, recsOut);
-            Assert.Equal("", parameters);
+            Assert.Equal(new object[] { 5, "x" }, (object[])parameters);
         }
 
         [Fact]

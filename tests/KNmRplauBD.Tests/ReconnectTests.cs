@@ -13,7 +13,7 @@ namespace KNmRplauBD.Tests
         private const string Address = "127.0.0.1:8602";
 
         [Fact]
-        public void DroppedConnectionReconnectsWhereTheCallRetries()
+        public void DroppedConnectionReconnectsAndResendsNoWrite()
         {
             ServiceHost host = AppServer.Program.Open(Address);
             KNmRplau sql = StandInServer.Connect(Address);
@@ -24,16 +24,23 @@ namespace KNmRplauBD.Tests
             host = AppServer.Program.Open(Address);
             try
             {
+                // Writes are not resent after the reconnect: the caller is told, and the next call
+                // goes through on the new, logged-in channel.
                 object dataOut;
                 string error;
+                COMException fault = Assert.Throws<COMException>(() => sql.EjecutarSQL(new object[] { "UPDATE t" }, out dataOut, out error));
+                Assert.EndsWith("El tiempo de inactividad ha sido superado, por favor ingrese nuevamente", fault.Message);
                 Assert.Equal(1, sql.EjecutarSQL(new object[] { "SELECT 1" }, out dataOut, out error));
-                Assert.Equal("", error);
 
                 int errorCount;
+                int recsOut;
                 object ownerData = "";
-                Assert.Equal(DBNull.Value, updates.AS_ApplyUpdates("Reconnect", new byte[] { 4 }, -1, out errorCount, ref ownerData));
+                object parameters = DBNull.Value;
+                fault = Assert.Throws<COMException>(() => updates.AS_ApplyUpdates("Reconnect", new byte[] { 4 }, -1, out errorCount, ref ownerData));
+                Assert.EndsWith("El tiempo de inactividad ha sido superado, por favor ingrese nuevamente", fault.Message);
+                Assert.Null(updates.AS_GetRecords("Reconnect", -1, out recsOut, 0, "", ref parameters, ref ownerData));
 
-                COMException fault = Assert.Throws<COMException>(() => generic.Generic(new object[] { "x" }, out dataOut));
+                fault = Assert.Throws<COMException>(() => generic.Generic(new object[] { "x" }, out dataOut));
                 Assert.EndsWith("El tiempo de inactividad ha sido superado, por favor ingrese nuevamente", fault.Message);
 
                 Assert.Equal(0, login.ProgramLogin(new object[] { "ana" }, out dataOut, out error));
