@@ -41,8 +41,8 @@ namespace KNmRplauBD
         /// Address values from the last Set_Appserver, reused to rebuild the channel after a
         /// connection drop.
         /// </summary>
-        private string g_valueA;
-        private string g_valueB;
+        private string g_serverAddress;
+        private string g_serviceName;
         #region "Constructor"
         public KNmRplau()
         {
@@ -588,7 +588,7 @@ namespace KNmRplauBD
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_serverAddress, g_serviceName);
             // ProgramLogin catches transport errors itself, so a reconnect that cannot reach the
             // server returns 0 here and the retried call then fails on its own.
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
@@ -598,12 +598,12 @@ namespace KNmRplauBD
         /// <summary>
         /// Creates a new channel and replaces the current one without closing it.
         /// </summary>
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string serverAddress, string serviceName)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_serverAddress = serverAddress;
+            g_serviceName = serviceName;
 
-            ServiceWrapper<IKNmRplauWCF> service = new ServiceWrapper<IKNmRplauWCF>(valueA, valueB);
+            ServiceWrapper<IKNmRplauWCF> service = new ServiceWrapper<IKNmRplauWCF>(serverAddress, serviceName);
             com = service.Channel;
         }
         private void OnChannelFaulted(object sender, EventArgs e)
