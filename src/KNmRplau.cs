@@ -319,9 +319,8 @@ namespace KNmRplauBD
                 g_data_in = p_data_in;
                 // A non-array input throws InvalidCastException, which the last catch turns into a
                 // COMException.
-                object[] pDataINObj = (object[])p_data_in;
                 object[] pDataOUTObj;
-                int ires = com.ProgramLogin(pDataINObj, out pDataOUTObj, out p_txtError);
+                int ires = com.ProgramLogin((object[])p_data_in, out pDataOUTObj, out p_txtError);
                 p_data_out = pDataOUTObj;
                 return ires;
             }
@@ -458,9 +457,8 @@ namespace KNmRplauBD
         {
             try
             {
-                object[] pArrPrograma_obj = (object[])pArrPrograma;
                 object[] pDataOUT_obj;
-                com.BuscarPathProgramaArreglo(pArrPrograma_obj, pStParams, pStTipUsua, pStCodUsua, out pDataOUT_obj);
+                com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out pDataOUT_obj);
                 pDataOUT = pDataOUT_obj;
             }
             catch (System.ServiceModel.FaultException ex)
@@ -489,9 +487,7 @@ namespace KNmRplauBD
         {
             try
             {
-                object[] pDataIN_obj = (object[])pDataIN;
-                int ires = com.GenerarRMT(pDataIN_obj);
-                return ires;
+                return com.GenerarRMT((object[])pDataIN);
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -518,8 +514,7 @@ namespace KNmRplauBD
         {
             try
             {
-                object[] pDataIN_obj = (object[])pDataIN;
-                com.AsignaEmpresa(pDataIN_obj);
+                com.AsignaEmpresa((object[])pDataIN);
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -546,9 +541,8 @@ namespace KNmRplauBD
         {
             try
             {
-                object[] pDataIN_obj = (object[])pDataIN;
                 object[] pDataOUT_obj;
-                int iRes = com.EjecutarSQL(pDataIN_obj, out pDataOUT_obj, out pStError);
+                int iRes = com.EjecutarSQL((object[])pDataIN, out pDataOUT_obj, out pStError);
                 pDataOUT = pDataOUT_obj;
                 return iRes;
             }
