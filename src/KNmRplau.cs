@@ -2,8 +2,6 @@ using System;
 using KNmRplauBD.ServiceReference;
 using System.ServiceModel;
 using KactusDiscovery;
-using System.Security.Cryptography;
-using System.Xml.Serialization;
 
 namespace KNmRplauBD
 {

@@ -48,7 +48,7 @@ namespace KNmRplauBD.Tests
     }
 
     /// <summary>
-    /// One test a job, through KNmRplau as a caller uses it.
+    /// Each member of KNmRplau, called as a caller uses it.
     /// </summary>
     public class KNmRplauTests : IClassFixture<StandInServer>
     {
